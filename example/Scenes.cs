@@ -175,7 +175,7 @@ public static class Scenes
 
     GameObject head = Obj("Head", 0, 6, 0);
     head.AddComponent<RepositionCharacter>().positions = headPlaces;
-    Collider3D(head, 3, 3);
+    Collider3D(head, 3, 2.4f);
     GameObject foam = Obj("Foam"), foamCollider = Obj("FoamCollider", 0, 0, 0, foam);
     Art(foam, 6, 1, 1);
     foam.AddComponent<Rigidbody2D>().isKinematic = true;
@@ -189,7 +189,7 @@ public static class Scenes
       place.AddComponent<BoxCollider2D>().size = new Vector2(1.2f, 0.8f);
       return place.AddComponent<FoamsOnBodyGenerator>().With(g => g.foamPrefab = foam);
     }
-    FoamsOnBodyGenerator[] foamPlaces = { FoamPlace("Crown", 0, 1.2f), FoamPlace("Fringe", -1, 0.9f), FoamPlace("Bun", 1, 1) };
+    FoamsOnBodyGenerator[] foamPlaces = { FoamPlace("Crown", 0, 1.3f), FoamPlace("Fringe", -1, 1.1f), FoamPlace("Bun", 1, 1.2f) };
     foamPlaces[2].gameObject.AddComponent<DeleteForCharacters>().charactersToDelete = new[] { 4 };
 
     GameObject tap = Touchable(Obj("BathTap", 6, 3, -1), 2, 2);

@@ -22,9 +22,9 @@ public class AudioPlayer : MonoBehaviour
 
     void Awake()
     {
-        // If a SceneSounds instance already exists at Awake, this object is destroyed and never
-        // becomes the shared instance.
-        if(SceneSounds.instance!=null)
+        // If an AudioPlayer instance already exists at Awake (a scene loaded again), this object is
+        // destroyed and never becomes the shared instance.
+        if(instance!=null)
         {
             Destroy(gameObject);
             return;

@@ -176,9 +176,8 @@ public class LoadLocaly : MonoBehaviour
         {
             isShowingMessageNow = true;
             MobileNativeMessage msg = new MobileNativeMessage("No internet connection", "Sorry, you have no internet connection and previous page version is unavailable.", "Return");
-            // The OnMessageCloseForGrownUps handler is attached for both screens, so Return always
-            // runs buttonForReturningForGrownUps.
-            msg.OnComplete += OnMessageCloseForGrownUps;
+            // Return presses the back button of the screen the message shows on.
+            msg.OnComplete += SceneDivider.whichScreen.Equals("MoreApps") ? (Action)OnMessageClose : OnMessageCloseForGrownUps;
         }
     }
 }

@@ -120,7 +120,7 @@ namespace UnityEngine
 		{
 			Collider best = null;
 			float bestY = float.MinValue;
-			foreach (Collider c in PlayerLoop.Colliders<Collider>())
+			foreach (Collider c in PlayerLoop.Colliders<Collider>(false))
 			{
 				Bounds b = c.bounds;
 				if (from.x < b.min.x || from.x > b.max.x || from.y < b.min.y) continue;

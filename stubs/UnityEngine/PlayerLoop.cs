@@ -86,14 +86,20 @@ namespace UnityEngine
 			guiTexts.Clear();
 			foreach (MonoBehaviour b in Scripts()) if (b.started && Live(b)) Send(b, "OnGUI");
 			keys.Clear();
-			foreach (KeyValuePair<Object, float> due in doomed.ToArray()) if (due.Value <= Time.time + 1e-4f) { doomed.Remove(due); DestroyNow(due.Key); }
+			DestroyDue();
 			if (sceneToLoad != null)
 			{
 				string name = sceneToLoad;
 				sceneToLoad = null;
 				LoadScene(name);
+				DestroyDue();
 				loading.isDone = true;
 			}
+		}
+
+		static void DestroyDue()
+		{
+			foreach (KeyValuePair<Object, float> due in doomed.ToArray()) if (due.Value <= Time.time + 1e-4f) { doomed.Remove(due); DestroyNow(due.Key); }
 		}
 
 		/// <summary>The frame as text: active renderers, texts, GUI overlay and the sound that plays.</summary>
@@ -105,9 +111,9 @@ namespace UnityEngine
 					foreach (Component c in go.components)
 					{
 						if (c is Renderer r && r.enabled)
-							s.Append("  " + go.name + " at " + go.transform.position + " scale " + go.transform.lossyScale + " order " + r.sortingOrder
+							s.Append("  " + go.name + " at " + go.transform.position + (go.transform.eulerAngles == Vector3.zero ? "" : " rotation " + go.transform.eulerAngles) + " scale " + go.transform.lossyScale + " order " + r.sortingOrder
 								+ (r is SpriteRenderer sr && sr.sprite != null ? " sprite " + (sr.sprite.name != "" ? sr.sprite.name : sr.sprite.texture.width + "x" + sr.sprite.texture.height) : "")
-								+ (go.GetComponent<ParticleSystem>() is ParticleSystem ps ? " particles " + ps.particleCount + (ps.enableEmission ? " emitting" : "") : "") + "\n");
+								+ (go.GetComponent<ParticleSystem>() is ParticleSystem ps ? " particles " + ps.particleCount + (ps.enableEmission && ps.emissionRate > 0 ? " emitting" : "") : "") + "\n");
 						if (c is UI.Text t) s.Append("  " + go.name + " text \"" + t.text + "\"\n");
 						if (c is AudioSource a && a.isPlaying) s.Append("  sound " + go.name + ": " + (a.clip == null ? "one shot" : a.clip.name) + (a.loop ? " (loop)" : "") + (a.mute ? " (muted)" : "") + "\n");
 						if (c is Animator an && an.state != "") s.Append("  " + go.name + " animator state " + an.state + "\n");
@@ -138,9 +144,10 @@ namespace UnityEngine
 			if (children) foreach (Transform child in go.transform.children.ToArray()) if (child.gameObject.activeSelf) Refresh(child.gameObject);
 		}
 
-		internal static IEnumerable<T> Colliders<T>() where T : Behaviour
+		/// <summary>The enabled colliders of active objects; raycasts leave out the Ignore Raycast layer.</summary>
+		internal static IEnumerable<T> Colliders<T>(bool raycast = true) where T : Behaviour
 		{
-			return objects.Where(go => go.activeInHierarchy && go.layer != 2).SelectMany(go => go.GetComponents<T>()).Where(c => c.enabled && !c.destroyed).ToArray();
+			return objects.Where(go => go.activeInHierarchy && !(raycast && go.layer == 2)).SelectMany(go => go.GetComponents<T>()).Where(c => c.enabled && !c.destroyed).ToArray();
 		}
 
 		/// <summary>The nearest object (smallest z) with a collider under the screen point.</summary>
