@@ -49,13 +49,10 @@ while (!PlayerLoop.quitRequested && (line = Console.ReadLine()) != null)
 
 static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
-/// <summary>The screen pixel over the named active object, as the main camera sees it.</summary>
+/// <summary>The screen pixel over the named active object.</summary>
 static Vector3 ScreenPointOf(string name)
 {
-  Camera cam = Camera.main;
-  Vector3 origin = cam.ScreenToWorldPoint(Vector3.zero), corner = cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
   GameObject target = GameObject.Find(name);
-  Vector3 p = target == null ? Vector3.zero : target.transform.position;
   if (target == null) Console.WriteLine("no object " + name);
-  return new Vector3((p.x - origin.x) / (corner.x - origin.x) * Screen.width, (p.y - origin.y) / (corner.y - origin.y) * Screen.height);
+  return Scenes.ScreenPoint(target == null ? Vector3.zero : target.transform.position);
 }

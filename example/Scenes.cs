@@ -17,6 +17,13 @@ public static class Scenes
     PlayerLoop.RegisterScene("Bath", Bath);
   }
 
+  /// <summary>The screen pixel that the main camera shows at a world position.</summary>
+  public static Vector3 ScreenPoint(Vector3 world)
+  {
+    Vector3 origin = UnityEngine.Camera.main.ScreenToWorldPoint(Vector3.zero), corner = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+    return new Vector3((world.x - origin.x) / (corner.x - origin.x) * Screen.width, (world.y - origin.y) / (corner.y - origin.y) * Screen.height);
+  }
+
   static void Menu()
   {
     Camera();
