@@ -31,6 +31,7 @@ public abstract class GameTest : IDisposable
     MoreAppsButton.needMoreAppsButton = false;
     MobileNativeMessage.open.Clear();
     MNP.preloader = null;
+    AudioListener.volume = 1;
     Scenes.feedUrl = "http://127.0.0.1:" + FreePort();
     Scenes.Register();
     Console.SetOut(log);
@@ -112,7 +113,7 @@ public abstract class GameTest : IDisposable
         {
           HttpListenerContext context;
           try { context = listener.GetContext(); } catch (Exception) { return; }
-          System.Threading.ThreadPool.QueueUserWorkItem(_ => Serve(context, slow, delayMs));
+          new System.Threading.Thread(() => Serve(context, slow, delayMs)) { IsBackground = true }.Start();
         }
       }) { IsBackground = true }.Start();
     }
@@ -123,9 +124,13 @@ public abstract class GameTest : IDisposable
       if (name == slow) System.Threading.Thread.Sleep(delayMs);
       byte[] body = File.Exists(path) ? File.ReadAllBytes(path) : null;
       if (body != null && name.EndsWith(".xml")) body = System.Text.Encoding.UTF8.GetBytes(File.ReadAllText(path).Replace("http://127.0.0.1:8000", Scenes.feedUrl));
-      context.Response.StatusCode = body == null ? 404 : 200;
-      if (body != null) context.Response.OutputStream.Write(body);
-      context.Response.Close();
+      try
+      {
+        context.Response.StatusCode = body == null ? 404 : 200;
+        if (body != null) context.Response.OutputStream.Write(body);
+        context.Response.Close();
+      }
+      catch (ObjectDisposedException) { }
     }
 
     public void Dispose() { listener.Close(); }
