@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The scene's own clips. instance is set in Start: AudioPlayer's Awake comes before it, and
-/// AudioPlayer's Start reads soundTrack, so a scene creates this before AudioPlayer.
+/// The scene's own clips. AudioPlayer's Start reads soundTrack, so a scene creates this before
+/// AudioPlayer.
 /// </summary>
 public class SceneSounds : MonoBehaviour
 {

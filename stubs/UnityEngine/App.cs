@@ -6,7 +6,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WP8Player = 20 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, WP8Player = 20 }
 
 	public static class Application
 	{
@@ -30,14 +30,12 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime, time, realtimeSinceStartup, timeScale = 1;
-		public static int frameCount;
 	}
 
 	public static class Input
 	{
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool GetKey(string name) { return PlayerLoop.keys.Contains(name); }
-		public static bool GetMouseButton(int button) { return button == 0 && PlayerLoop.pointerHeld; }
 	}
 
 	public static class Debug

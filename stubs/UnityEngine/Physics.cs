@@ -29,9 +29,7 @@ namespace UnityEngine
 	public class CircleCollider2D : Collider2D
 	{
 		public float radius = 0.5f;
-		float WorldRadius { get { return radius * Math.Abs(transform.lossyScale.x); } }
-		public override Bounds bounds { get { return new Bounds(transform.position, new Vector3(2 * WorldRadius, 2 * WorldRadius, 0)); } }
-		internal override bool OverlapPoint(Vector2 point) { return Vector2.Distance(point, transform.position) <= WorldRadius; }
+		public override Bounds bounds { get { float d = 2 * radius * Math.Abs(transform.lossyScale.x); return new Bounds(transform.position, new Vector3(d, d, 0)); } }
 	}
 
 	public class Rigidbody2D : Component

@@ -17,12 +17,11 @@ namespace UnityEngine
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<string> guiTexts = new List<string>();
 		internal static HashSet<string> keys = new HashSet<string>();
-		internal static bool pointerHeld;
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
-		static bool building, pointerDown, pointerUp;
+		static bool building, pointerHeld, pointerDown, pointerUp;
 		static GameObject pressed, hovered;
 		static string sceneToLoad;
 		static AsyncOperation loading;
@@ -75,7 +74,6 @@ namespace UnityEngine
 			Time.deltaTime = frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += frameTime;
-			Time.frameCount++;
 			foreach (MonoBehaviour b in Scripts()) if (!b.started && Live(b)) { b.started = true; Send(b, "Start"); }
 			foreach (GameObject go in objects.ToArray())
 				if (go.activeInHierarchy) foreach (Component c in go.components.ToArray()) if (!c.destroyed) c.Step(Time.deltaTime);

@@ -11,7 +11,6 @@ namespace UnityEngine
 	/// <summary>An orthographic camera looking down +z; main is the first active camera.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 
 		public static Camera main
@@ -44,7 +43,7 @@ namespace UnityEngine
 	{
 		Material ownMaterial;
 		public int sortingOrder;
-		public Material material { get { return ownMaterial ?? (ownMaterial = new Material()); } set { ownMaterial = value; } }
+		public Material material { get { return ownMaterial ?? (ownMaterial = new Material()); } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -55,11 +54,10 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, name = texture.name };
+			return new Sprite { texture = texture, name = texture.name };
 		}
 	}
 
