@@ -4,6 +4,9 @@ using System;
 using System.Globalization;
 using UnityEngine;
 
+string[] screen = (Environment.GetEnvironmentVariable("SCREEN_SIZE") ?? "640x960").Split('x');
+Screen.width = int.Parse(screen[0]);
+Screen.height = int.Parse(screen[1]);
 Scenes.Register();
 PlayerLoop.LoadScene("Menu");
 PlayerLoop.Frame();

@@ -109,11 +109,12 @@ namespace UnityEngine
 					foreach (Component c in go.components)
 					{
 						if (c is Renderer r && r.enabled)
-							s.Append("  " + go.name + " at " + go.transform.position + (go.transform.eulerAngles == Vector3.zero ? "" : " rotation " + go.transform.eulerAngles) + " scale " + go.transform.lossyScale + " order " + r.sortingOrder
+							s.Append("  " + go.name + " at " + go.transform.position + (go.transform.eulerAngles == Vector3.zero ? "" : " rotation " + go.transform.eulerAngles) + " scale " + go.transform.lossyScale + " order " + r.sortingOrder + (r.ownMaterial == null ? "" : " queue " + r.ownMaterial.renderQueue)
 								+ (r is SpriteRenderer sr && sr.sprite != null ? " sprite " + (sr.sprite.name != "" ? sr.sprite.name : sr.sprite.texture.width + "x" + sr.sprite.texture.height) : "")
-								+ (go.GetComponent<ParticleSystem>() is ParticleSystem ps ? " particles " + ps.particleCount + (ps.enableEmission && ps.emissionRate > 0 ? " emitting" : "") : "") + "\n");
+								+ (go.GetComponent<ParticleSystem>() is ParticleSystem ps ? " particles " + ps.particleCount + (ps.enableEmission && ps.emissionRate > 0 ? " emitting" : "") + " time " + ps.time.ToString("F2") : "") + "\n");
 						if (c is UI.Text t) s.Append("  " + go.name + " text \"" + t.text + "\"\n");
 						if (c is AudioSource a && a.isPlaying) s.Append("  sound " + go.name + ": " + (a.clip == null ? "one shot" : a.clip.name) + (a.loop ? " (loop)" : "") + (a.mute ? " (muted)" : "") + "\n");
+						if (c is Camera cam) s.Append("  camera at " + go.transform.position + " size " + cam.orthographicSize.ToString("F2") + " on " + Screen.width + "x" + Screen.height + "\n");
 						if (c is Animator an && an.state != "") s.Append("  " + go.name + " animator state " + an.state + "\n");
 					}
 			foreach (string g in guiTexts) s.Append("  gui " + g + "\n");

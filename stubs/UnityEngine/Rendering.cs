@@ -41,7 +41,7 @@ namespace UnityEngine
 
 	public class Renderer : Behaviour
 	{
-		Material ownMaterial;
+		internal Material ownMaterial;
 		public int sortingOrder;
 		public Material material { get { return ownMaterial ?? (ownMaterial = new Material()); } }
 	}
