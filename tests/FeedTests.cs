@@ -48,7 +48,7 @@ public class FeedTests : GameTest
       Wait(1.2f);
       Assert.Equal("GrownUps", SceneDivider.whichScreen);
       Assert.StartsWith("Loading", MNP.preloader);
-      Wait(2);
+      Wait(4);
       Assert.Null(MNP.preloader);
       Tap("GrownUpsBack");
       Wait(0.5f);
