@@ -144,12 +144,11 @@ public class LoadFromInternet : MonoBehaviour
                 timer += Time.deltaTime;
                 yield return null;
             }
-            // Unlike the image loop, a timeout here does not stop the method. It runs on, the
-            // images are still tried, and the error flag sends the whole batch to the cache
-            // fallback.
+            // Unlike the image loop, a timeout here does not stop the method. The unfinished request
+            // is not read, and the error flag sends the whole batch to the cache fallback.
             var index = moreAppsButtonLink.LastIndexOf('/');
             var fileName = moreAppsButtonLink.Substring(index + 1);
-            if (!string.IsNullOrEmpty(tmpWWW.error))
+            if (error || !string.IsNullOrEmpty(tmpWWW.error))
             {
                 error = true;
                 print("ERROR DOWNLOADING MORE APPS LINK");
@@ -158,8 +157,9 @@ public class LoadFromInternet : MonoBehaviour
             {
                 SaveFile(Application.persistentDataPath + "/new/" + fileName, tmpWWW.bytes);
 
+                var buttonTex = tmpWWW.texture;
                 moreAppsImage.sprite =
-                    Sprite.Create(tmpWWW.texture, new Rect(0, 0, tmpWWW.texture.width, tmpWWW.texture.height),
+                    Sprite.Create(buttonTex, new Rect(0, 0, buttonTex.width, buttonTex.height),
                         new Vector2(0.5f, 0.5f));
 
                 MoreAppsButton.needMoreAppsButton = true;
@@ -248,8 +248,8 @@ public class LoadFromInternet : MonoBehaviour
     {
         var parser = new XMLParser();
         parser.ParseLinks(Application.persistentDataPath + "/new/" + XMLfileName);
-        // With no more-apps link, nothing more is downloaded. The loading flag stays set and the
-        // "new" folder is not moved to "old".
+        // With no more-apps link, nothing more is downloaded. The loading ends and the "new"
+        // folder is not moved to "old".
         if (!parser.moreAppsLink.Equals(string.Empty))
         {
             var imagesFromXml = parser.images;
@@ -265,6 +265,7 @@ public class LoadFromInternet : MonoBehaviour
         else
         {
             print("NO MOREAPPS LINK");
+            EndLoadingMoreApps();
         }
     }
 

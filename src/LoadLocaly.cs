@@ -109,8 +109,9 @@ public class LoadLocaly : MonoBehaviour
             }
             else
             {
+                var buttonTex = tmpWWW.texture;
                 moreAppsImage.sprite =
-                    Sprite.Create(tmpWWW.texture, new Rect(0, 0, tmpWWW.texture.width, tmpWWW.texture.height),
+                    Sprite.Create(buttonTex, new Rect(0, 0, buttonTex.width, buttonTex.height),
                         new Vector2(0.5f, 0.5f));
 
                 MoreAppsButton.needMoreAppsButton = true;

@@ -254,8 +254,8 @@ public class MovableObject2D : MonoBehaviour {
 	/// <summary>
 	/// Order matters. needToFollowSmoothly is set before PositionChange so, when lerping, the press
 	/// only records the finger target. positionOnMouseDown and the timer are taken afterwards so
-	/// the glide starts from where the object sits. Resetting lastPositionOnMouseDrag makes the
-	/// first CheckWipe see no world movement.
+	/// the glide starts from where the object sits. Resetting lastPositionOnMouseDrag, oldX and oldY
+	/// makes the first CheckWipe see no movement before the press.
 	/// </summary>
 	public virtual void MouseDown(Vector3 inputPosition){
 		this.inputPosition = inputPosition;
@@ -283,6 +283,8 @@ public class MovableObject2D : MonoBehaviour {
 		positionOnMouseDown = gameObject.transform.position;
 		timerToSmoothFollow = 0;
 		lastPositionOnMouseDrag = gameObject.transform.position;
+		oldX = inputPosition.x;
+		oldY = inputPosition.y;
 	}
 	
 	//apply in air sortingOrder if justXOrder is turned false, it needs this function to turn all zOrder values on scene, 
@@ -311,6 +313,7 @@ public class MovableObject2D : MonoBehaviour {
 	public void SetScaleUp(){
 		if (isScalingOnPressNRelease) {
 			needToScaleUp = true;
+			needToScaleDown = false;
 		}
 	}
 	
@@ -321,15 +324,15 @@ public class MovableObject2D : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// While following smoothly, only the target is stored and the lerp in Update moves the object;
-	/// otherwise it jumps straight to tmpPosition.
+	/// While lerping and following smoothly, only the target is stored and the lerp in Update moves
+	/// the object; otherwise it jumps straight to tmpPosition.
 	/// </summary>
 	public void SetPositionChangeSmooth(Vector3 tmpPosition){
 		if (isLerpingOnPositionChange) {
 			needToSmoothPositionChange = true;
 			LastPositionOnHandToComeSmoothly = tmpPosition;
 		}
-		if (!needToFollowSmoothly) {
+		if (!needToFollowSmoothly || !isLerpingOnPositionChange) {
 			gameObject.transform.position = tmpPosition;
 		}
 	}
@@ -351,8 +354,8 @@ public class MovableObject2D : MonoBehaviour {
 		ApplyDefaultSortingOrder ();
 		isDraggingNow = false;
 		if(needToRestoreRotationOnMouseUp){
+			rotateSmoothlyOnMouseDownNow = false;
 			if (needToSmoothlyRestoreRotationOnMouseUp){
-				rotateSmoothlyOnMouseDownNow = false;
 				needToSmoothlyRestoreRotationOnMouseUpNow = true;
 			}else{
 				gameObject.transform.rotation = startRotation;
@@ -444,8 +447,8 @@ public class MovableObject2D : MonoBehaviour {
 	List<GameObject> tmpPlaces = new List<GameObject>();
 	/// <summary>
 	/// Meant to be called while dragging; it uses the inputPosition from the last mouse event.
-	/// Targets are matched against every hit of a ray from entryObject's position, and each
-	/// matching ray-target pair adds the step again.
+	/// Targets are matched against every hit of a ray from entryObject's position. In the old
+	/// principle each matching ray-target pair adds the step again; the new one adds it once a call.
 	/// </summary>
 	public virtual void CheckWipe(GameObject entryObject , List<GameObject> targetObjects){
 		playBrushingSoundNow = false; 
@@ -513,26 +516,25 @@ public class MovableObject2D : MonoBehaviour {
 							}
 						}
 					}
-					if (needToAccumulateWithNewPrinciple) {															//if newPrinciple is used, accumulate new principle variables
-						// World units, compared against distanceToBeAccumulatedNew;
-						// distanceAccumulated is not cleared here on release.
-						distanceAccumulated += Vector2.Distance(lastPositionOnMouseDrag , gameObject.transform.position);
-						if (distanceAccumulated > distanceToBeAccumulatedNew) {
-							//if can be used, its used once
-							if (canBeUsed) {
-								isUsed = true;
-							}
-							distanceAccumulated = 0;
-							
-							//wipe hits by one
-							foreach (GameObject hitPlace in tmpPlaces) {
-								// tmpPlaces collects hits from all rays so far in this call, so a
-								// place hit by two rays is wiped twice.
-								CheckWipeAction(hitPlace);
-							}
+					RayWipeAction (ray);
+				}
+				if (needToAccumulateWithNewPrinciple) {															//if newPrinciple is used, accumulate new principle variables
+					// World units, compared against distanceToBeAccumulatedNew;
+					// distanceAccumulated is not cleared here on release.
+					distanceAccumulated += Vector2.Distance(lastPositionOnMouseDrag , gameObject.transform.position);
+					if (distanceAccumulated > distanceToBeAccumulatedNew) {
+						//if can be used, its used once
+						if (canBeUsed) {
+							isUsed = true;
+						}
+						distanceAccumulated = 0;
+						
+						//wipe hits by one
+						foreach (GameObject hitPlace in tmpPlaces) {
+							// tmpPlaces collects the places hit by all rays of this call, each once.
+							CheckWipeAction(hitPlace);
 						}
 					}
-					RayWipeAction (ray);
 				}
 			}
 		}

@@ -29,7 +29,7 @@ public class Quit : MonoBehaviour {
 		if (forceNotToCheckOnUpdate && checkOnUpdate) {
 			checkOnUpdate = false;
 		}
-	    if (Input.GetKey("escape") ) {
+	    if (Input.GetKeyDown("escape") ) {
 			if (quitButton) {
 				StopAllSounds();
 				Application.Quit ();

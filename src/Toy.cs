@@ -161,9 +161,10 @@ public class Toy : Gravity2DObject, SortingOrderLowestPos, TouchableInterface {
 
 	private void DoDrowning() {
 		float tmpFloat = LowestPosition.y;
-		// only a floating toy drowns; a falling one must land first.
+		// only a floating toy drowns, once; a falling one must land first.
 		if (tmpFloat <= minYToBeginDrown) {
 			if (inWater) {
+				inWater = false;
 				rigidbody2D.velocity = new Vector2(0, 0);
 				SetDrown();
 			}

@@ -101,6 +101,35 @@ public class BathTests : GameTest
     Assert.True(Find("Boat").transform.position.z < Find("Duck").transform.position.z);
     Throw("Duck", -10, 1);
     Assert.Null(Find("Duck"));
+    Get<Toy>("Boat").toyParticles.startLifetime = 3;
+    Throw("Boat", -6.5f, 2.5f);
+    Assert.Equal(-3.5f, Find("BoatSprites").transform.localPosition.y, 3);
+    Wait(1);
+    Assert.Null(Find("Boat"));
+  }
+
+  [Fact]
+  public void AHeldObjectFollowsTurnsAndGrowsAsSetAndLetGoTurnsBack()
+  {
+    Bath(1);
+    Shower shower = Get<Shower>("Shower");
+    shower.isLerpingOnPositionChange = false;
+    shower.needToRotateOnMouseDown = shower.needToRotateSmoothlyOnMouseDown = shower.needToRestoreRotationOnMouseUp = true;
+    shower.rotationOnMouseDown = new Vector3(0, 0, 30);
+    shower.isScalingOnPressNRelease = true;
+    shower.inAirScale = new Vector3(1.2f, 1.2f, 1.2f);
+    Down("Shower");
+    Move(0, 0);
+    Assert.Equal(new Vector3(0, 0, -1), shower.transform.position);
+    Wait(1);
+    Assert.Equal(30, shower.transform.eulerAngles.z, 1);
+    Up(0, 0);
+    Wait(0.5f);
+    Assert.Equal(0, shower.transform.eulerAngles.z, 3);
+    Assert.True(shower.transform.localScale.x < 1.2f);
+    Down(0, 0);
+    Wait(2);
+    Assert.Equal(shower.inAirScale, shower.transform.localScale);
   }
 
   [Fact]
@@ -191,6 +220,30 @@ public class BathTests : GameTest
   }
 
   [Fact]
+  public void OnlyTheShampoosRubbingOverTheHeadMakesFoam()
+  {
+    Bath(1);
+    Shampoo shampoo = Get<Shampoo>("Shampoo");
+    Down("Shampoo");
+    Wait(0.2f);
+    Move(0, 7.3f);
+    Up(0, 7.3f);
+    Assert.Equal(1, Foams("Crown"));
+    Down(0.6f, 8.3f);
+    Wait(0.3f);
+    Assert.Equal(1, Foams("Crown"));
+    shampoo.newAccumulationPrinciple = true;
+    shampoo.distanceToBeAccumulatedNew = 1.5f;
+    Move(0.5f, 7.3f);
+    Wait(0.1f);
+    Move(0.5f, 7);
+    Move(0.5f, 7.3f);
+    Move(0.5f, 7);
+    Move(0.5f, 7.3f);
+    Assert.Equal(new[] { 2, 1 }, new[] { Foams("Crown"), Foams("Bun") });
+  }
+
+  [Fact]
   public void EscapeDrivesTheBathOutAndGoesBackToTheMenuWithTheSoundsStopped()
   {
     AudioPlayer audio = Audio();
@@ -205,5 +258,9 @@ public class BathTests : GameTest
     Assert.False(audio.sfxLoopingPlayer2.isPlaying);
     Assert.True(audio.musicPlayer.isPlaying);
     Assert.Contains("sfxLoopingPlayer2 stops WaterRunning", log.ToString());
+    Bath(1);
+    for (int i = 0; i < 150; i++) Key("escape");
+    Assert.Equal("Menu", PlayerLoop.loadedScene);
+    Assert.False(PlayerLoop.quitRequested);
   }
 }

@@ -72,15 +72,47 @@ public class FeedTests : GameTest
   {
     Cache("moreapps.xml", "moreapps_button.png", "app1.png", "app2.png", "app3.png", "app4.png", "grownups.xml");
     Load("Menu");
-    Wait(1);
+    Wait(3);
     AssertPagesShown();
+  }
+
+  [Fact]
+  public void AButtonImageThatTimesOutLeavesThePagesToTheCache()
+  {
+    Cache("moreapps.xml", "moreapps_button.png", "app1.png", "app2.png", "app3.png", "app4.png");
+    using (new FeedServer("moreapps_button.png", 3500))
+    {
+      Load("Menu");
+      string data = Application.persistentDataPath;
+      for (int i = 0; i < 100 && !(File.Exists(data + "/new/moreapps.xml") && File.Exists(data + "/oldGrownUps/grownups.xml")); i++) Wait(0.1f);
+      Time.timeScale = 20;
+      for (int i = 0; i < 40 && !Get<Renderer>("MoreAppsButton").enabled; i++) Wait(0.1f);
+      Time.timeScale = 1;
+      AssertPagesShown();
+    }
+    Assert.DoesNotContain("[error]", log.ToString());
+  }
+
+  [Fact]
+  public void AFeedWithoutAButtonLinkEndsItsLoading()
+  {
+    MoreAppsButton.needMoreAppsButton = true;
+    using (new FeedServer(cut: "<button>http://127.0.0.1:8000/moreapps_button.png</button>"))
+    {
+      Load("Menu");
+      Wait(3);
+      Tap("MoreAppsButton");
+      Wait(1.5f);
+      Assert.Equal("MoreApps", SceneDivider.whichScreen);
+      Assert.Null(MNP.preloader);
+    }
   }
 
   [Fact]
   public void OfflineWithoutACacheTheMessageReturnsToTheMenu()
   {
     Load("Menu");
-    Wait(1);
+    Wait(3);
     Assert.False(Get<Renderer>("MoreAppsButton").enabled);
     Tap("GrownUpsButton");
     Wait(1.5f);
@@ -97,7 +129,7 @@ public class FeedTests : GameTest
   {
     Cache("moreapps.xml", "moreapps_button.png", "app1.png");
     Load("Menu");
-    Wait(1);
+    Wait(3);
     Tap("MoreAppsButton");
     Wait(1.5f);
     Assert.Null(Find("app1.png"));

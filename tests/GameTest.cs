@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
   {
     PlayerLoop.Reset();
     PlayerLoop.frameTime = 1f / 60f;
+    Time.timeScale = 1;
     UnityEngine.Random.seed = 7;
     Screen.width = 640;
     Screen.height = 960;
@@ -98,12 +99,12 @@ public abstract class GameTest : IDisposable
   }
 
   /// <summary>Serves stubs/feed at Scenes.feedUrl, with the feed's own addresses pointed at it;
-  /// a file named in slow waits that long first.</summary>
+  /// a file named in slow waits that long first; the text cut is left out of the feeds.</summary>
   protected sealed class FeedServer : IDisposable
   {
     readonly HttpListener listener = new HttpListener();
 
-    public FeedServer(string slow = null, int delayMs = 0)
+    public FeedServer(string slow = null, int delayMs = 0, string cut = null)
     {
       listener.Prefixes.Add(Scenes.feedUrl + "/");
       listener.Start();
@@ -113,17 +114,17 @@ public abstract class GameTest : IDisposable
         {
           HttpListenerContext context;
           try { context = listener.GetContext(); } catch (Exception) { return; }
-          new System.Threading.Thread(() => Serve(context, slow, delayMs)) { IsBackground = true }.Start();
+          new System.Threading.Thread(() => Serve(context, slow, delayMs, cut)) { IsBackground = true }.Start();
         }
       }) { IsBackground = true }.Start();
     }
 
-    static void Serve(HttpListenerContext context, string slow, int delayMs)
+    static void Serve(HttpListenerContext context, string slow, int delayMs, string cut)
     {
       string name = context.Request.Url.AbsolutePath.TrimStart('/'), path = Path.Combine(FeedFolder(), name);
       if (name == slow) System.Threading.Thread.Sleep(delayMs);
       byte[] body = File.Exists(path) ? File.ReadAllBytes(path) : null;
-      if (body != null && name.EndsWith(".xml")) body = System.Text.Encoding.UTF8.GetBytes(File.ReadAllText(path).Replace("http://127.0.0.1:8000", Scenes.feedUrl));
+      if (body != null && name.EndsWith(".xml")) body = System.Text.Encoding.UTF8.GetBytes(File.ReadAllText(path).Replace(cut ?? "\0", "").Replace("http://127.0.0.1:8000", Scenes.feedUrl));
       try
       {
         context.Response.StatusCode = body == null ? 404 : 200;

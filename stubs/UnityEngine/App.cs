@@ -35,7 +35,8 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Vector3 mousePosition { get; internal set; }
-		public static bool GetKey(string name) { return PlayerLoop.keys.Contains(name); }
+		/// <summary>True in the frame the key goes down: held now and not in the frame before.</summary>
+		public static bool GetKeyDown(string name) { return PlayerLoop.keys.Contains(name) && !PlayerLoop.keysLastFrame.Contains(name); }
 	}
 
 	public static class Debug

@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static string loadedScene;
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<string> guiTexts = new List<string>();
-		internal static HashSet<string> keys = new HashSet<string>();
+		internal static HashSet<string> keys = new HashSet<string>(), keysLastFrame = new HashSet<string>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
@@ -55,6 +55,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			doomed.Clear();
 			keys.Clear();
+			keysLastFrame.Clear();
 			pressed = hovered = null;
 			pointerHeld = pointerDown = pointerUp = quitRequested = false;
 			sceneToLoad = null;
@@ -83,7 +84,8 @@ namespace UnityEngine
 				: r.waitFor is AsyncOperation op ? op.isDone : r.waitFor is WWW www ? www.isDone : !(r.waitFor is Coroutine c) || c.done)) Resume(r);
 			guiTexts.Clear();
 			foreach (MonoBehaviour b in Scripts()) if (b.started && Live(b)) Send(b, "OnGUI");
-			keys.Clear();
+			keysLastFrame = keys;
+			keys = new HashSet<string>();
 			DestroyDue();
 			if (sceneToLoad != null)
 			{
