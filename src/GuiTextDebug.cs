@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GuiTextDebug : MonoBehaviour {public GuiTextDebug() : base() { }
+public class GuiTextDebug : MonoBehaviour {
 
 	public static bool debugIsOn = false;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-public class NeatPluginLocal : MonoBehaviour { public NeatPluginLocal() : base() { }
+public class NeatPluginLocal : MonoBehaviour {
 
 	public GameObject neatPlugGameObj;
 

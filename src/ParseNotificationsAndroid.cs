@@ -2,5 +2,5 @@
 /// Empty placeholder for Android push notifications; it has no members yet.
 /// </summary>
 public class ParseNotificationsAndroid
-{public ParseNotificationsAndroid() { }
+{
 }

@@ -2,5 +2,5 @@
 /// Empty placeholder for iOS push notifications; it has no members yet.
 /// </summary>
 public class ParseNotificationsIOS
-{public ParseNotificationsIOS() { }
+{
 }

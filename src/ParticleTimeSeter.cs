@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-public class ParticleTimeSeter : MonoBehaviour { public ParticleTimeSeter() : base() { }
+public class ParticleTimeSeter : MonoBehaviour {
 
 	public float maxTime = 0;
 	public float minTime = -2;

@@ -4,5 +4,5 @@ using Parse;
 /// <summary>
 /// Empty push component; attaching it currently does nothing beyond existing in the scene.
 /// </summary>
-public class PushBehaviorScriptForIOS : MonoBehaviour { public PushBehaviorScriptForIOS() : base() { }
+public class PushBehaviorScriptForIOS : MonoBehaviour {
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 public class RepositionCharacter : MonoBehaviour {
 	public Vector3[] positions;
 
-	public RepositionCharacter() : base() { }
 	// Use this for initialization
 	void Start () {
 		// whichToCreate is one-based: value 1 selects positions[0], and 0 would throw.
