@@ -37,14 +37,14 @@ public class Applause : MonoBehaviour
 
     public void StartApplause()
     {
-        StartCoroutine(StarApplauseAfter(1f));
+        StartCoroutine(StartApplauseAfter(1f));
     }
 
-    IEnumerator StarApplauseAfter(float tmpTime)
+    IEnumerator StartApplauseAfter(float delay)
     {
-        // Waits tmpTime seconds, then starts particles and sound and triggers each hand pair after
+        // Waits delay seconds, then starts particles and sound and triggers each hand pair after
         // its own random delay of 0 to 1.5 s.
-        yield return new WaitForSeconds(tmpTime);
+        yield return new WaitForSeconds(delay);
 
         float speed = 1f;
         float time = 0;

@@ -141,10 +141,10 @@ public class Button : MonoBehaviour, TouchableInterface
         }
       }
       
-      bool tmpMech = true;
+      bool isOnButton = true;
       if(needToCheckForCollider)
       {
-        tmpMech = false;
+        isOnButton = false;
         // The depth is copied from the collider's centre, so a 2D touch is tested only on x and y.
         Vector3 ScreenPoint = Camera.main.ScreenToWorldPoint(inputPosition);
         if (buttonObject.collider2D != null)
@@ -152,7 +152,7 @@ public class Button : MonoBehaviour, TouchableInterface
           ScreenPoint.z = buttonObject.collider2D.bounds.center.z;
           if (buttonObject.collider2D.bounds.Contains(ScreenPoint))
           {
-            tmpMech = true;
+            isOnButton = true;
           }
         }
         else if (buttonObject.collider != null)
@@ -160,15 +160,15 @@ public class Button : MonoBehaviour, TouchableInterface
           ScreenPoint.z = buttonObject.collider.bounds.center.z;
           if (buttonObject.collider.bounds.Contains(ScreenPoint))
           {
-            tmpMech = true;
+            isOnButton = true;
           }
         }
       }
-      if (tmpMech)
+      if (isOnButton)
       {
         if (onButtonNow)
         {
-          if (onButtonNow && tmpMech)
+          if (onButtonNow && isOnButton)
           {
 
             // Every button in the group is disabled before the press is handled, so a second tap
@@ -212,7 +212,7 @@ public class Button : MonoBehaviour, TouchableInterface
     {
       // Waits for the scale-back tween and any group tweens to finish, so the scene changes only
       // after the animation ends.
-      if (!checkForOtherTweenings || !IsTweaningAnything())
+      if (!checkForOtherTweenings || !IsTweeningAnything())
       {
         pressed = false;
         OnPressEnd();
@@ -221,7 +221,7 @@ public class Button : MonoBehaviour, TouchableInterface
     // After a drive-out, the action waits until every button has stopped tweening.
     if (drivingOutButtonsNow)
     {
-      if (!IsTweaningAnything())
+      if (!IsTweeningAnything())
       {
         foreach (Button button in allButtons)
         {
@@ -243,27 +243,27 @@ public class Button : MonoBehaviour, TouchableInterface
   /// <summary>
   /// Checks only the buttons in allButtons; an empty list always returns false.
   /// </summary>
-  bool IsTweaningAnything()
+  bool IsTweeningAnything()
   {
-    bool tmpMech = false;
+    bool isTweening = false;
 
     foreach (Button button in allButtons)
     {
       if (HOTween.IsTweening(button.gameObject.transform) || HOTween.IsTweening(button.buttonObject.transform))
       {
-        tmpMech = true;
+        isTweening = true;
         break;
       }
       if (button.driveInMenuComp != null)
       {
         if (HOTween.IsTweening(button.driveInMenuComp.transform))
         {
-          tmpMech = true;
+          isTweening = true;
           break;
         }
       }
     }
-    return tmpMech;
+    return isTweening;
   }
 
   public virtual void OnPressEnd()

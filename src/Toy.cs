@@ -147,22 +147,21 @@ public class Toy : Gravity2DObject, SortingOrderLowestPos, TouchableInterface {
 			}
 		}
 
-		ParticleSystem tmp = Instantiate(splashParticles, new Vector3(ripples.gameObject.transform.position.x, ripples.gameObject.transform.position.y, gameObject.transform.position.z - 0.5f), Quaternion.Euler(new Vector3(-79, -180, -180))) as ParticleSystem;
+		ParticleSystem splash = Instantiate(splashParticles, new Vector3(ripples.gameObject.transform.position.x, ripples.gameObject.transform.position.y, gameObject.transform.position.z - 0.5f), Quaternion.Euler(new Vector3(-79, -180, -180))) as ParticleSystem;
 		// splash strength from drop height: falling 5 units gives (5 + 3) / 8 = 1, unchanged;
 		// falling 1 gives 0.5.
-		float lastY = lastPosition.y - gameObject.transform.position.y + 3;
-		lastY /= 8;
-		tmp.startSpeed *= lastY;
-		tmp.startLifetime *= lastY;
+		float splashStrength = lastPosition.y - gameObject.transform.position.y + 3;
+		splashStrength /= 8;
+		splash.startSpeed *= splashStrength;
+		splash.startLifetime *= splashStrength;
 
-		tmp.Emit(20);
-		DestroyObject(tmp.gameObject, 1f);
+		splash.Emit(20);
+		DestroyObject(splash.gameObject, 1f);
 	}
 
 	private void DoDrowning() {
-		float tmpFloat = LowestPosition.y;
 		// only a floating toy drowns, once; a falling one must land first.
-		if (tmpFloat <= minYToBeginDrown) {
+		if (LowestPosition.y <= minYToBeginDrown) {
 			if (inWater) {
 				inWater = false;
 				rigidbody2D.velocity = new Vector2(0, 0);

@@ -54,17 +54,17 @@ public class WaterParticleCollisionHandler : MonoBehaviour {
 		// generators are collected first and removed after, because removing from
 		// foamGenerationPlaces inside its own foreach would throw.
 		List<GameObject> toDelete = new List<GameObject>();
-		foreach (FoamsOnBodyGenerator iterator in foamGenerationPlaces) {
-			if (iterator.gameObject.GetComponent<DeleteForCharacters>() != null) {
-				foreach (int charType in iterator.GetComponent<DeleteForCharacters>().charactersToDelete) {
+		foreach (FoamsOnBodyGenerator generator in foamGenerationPlaces) {
+			if (generator.gameObject.GetComponent<DeleteForCharacters>() != null) {
+				foreach (int charType in generator.GetComponent<DeleteForCharacters>().charactersToDelete) {
 					if (CharacterCreator.instance.whichToCreate == charType) {
-						toDelete.Add(iterator.gameObject);
+						toDelete.Add(generator.gameObject);
 					}
 				}
 			}
 		}
-		foreach (GameObject iterator in toDelete) {
-			foamGenerationPlaces.Remove(iterator.GetComponent<FoamsOnBodyGenerator>());
+		foreach (GameObject place in toDelete) {
+			foamGenerationPlaces.Remove(place.GetComponent<FoamsOnBodyGenerator>());
 		}
 	}
 
@@ -101,8 +101,8 @@ public class WaterParticleCollisionHandler : MonoBehaviour {
 
 	private void CheckIfIsFoamsOnHead() {
 		isAtLeastOneFoamOnHead = false;
-		foreach (FoamsOnBodyGenerator iterator in foamGenerationPlaces) {
-			if (iterator.foamList.Count > 0) {
+		foreach (FoamsOnBodyGenerator generator in foamGenerationPlaces) {
+			if (generator.foamList.Count > 0) {
 				if (!isAtLeastOneFoamOnHead) {
 					isAtLeastOneFoamOnHead = true;
 				}
@@ -115,13 +115,13 @@ public class WaterParticleCollisionHandler : MonoBehaviour {
 			// generator's foamList is empty; it is never set back to false here.
 			if (howManyWashed >= needToWashCount) {
 				if (!BathStates.instance.hairClean) {
-					bool returnBool = true;
-					foreach (FoamsOnBodyGenerator iterator in foamGenerationPlaces) {
-						if (iterator.foamList.Count > 0) {
-							returnBool = false;
+					bool allFoamsWashedOff = true;
+					foreach (FoamsOnBodyGenerator generator in foamGenerationPlaces) {
+						if (generator.foamList.Count > 0) {
+							allFoamsWashedOff = false;
 						}
 					}
-					if (returnBool) {
+					if (allFoamsWashedOff) {
 						BathStates.instance.hairClean = true;
 					}
 				}
@@ -130,15 +130,15 @@ public class WaterParticleCollisionHandler : MonoBehaviour {
 	}
 
 	private void EnableRipples() {
-		foreach (Vector3 iterator in rippleGenerationPlaces) {
+		foreach (Vector3 place in rippleGenerationPlaces) {
 			if (UsedWater.instance.notUsedWaterParticles.Count > 0) {
 				particleForWater = UsedWater.instance.notUsedWaterParticles[0];
 
-				Vector3 tmp = iterator;
+				Vector3 ripplePosition = place;
 				// the ripple keeps the pooled particle's own z, so only x and y come from the hit
 				// point.
-				tmp.z = UsedWater.instance.notUsedWaterParticles[0].transform.position.z;
-				particleForWater.transform.position = tmp;
+				ripplePosition.z = UsedWater.instance.notUsedWaterParticles[0].transform.position.z;
+				particleForWater.transform.position = ripplePosition;
 
 				particleForWater.SetActive(true);
 			}
