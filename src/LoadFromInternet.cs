@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 #endregion
 
@@ -107,7 +106,7 @@ public class LoadFromInternet : MonoBehaviour
         else
         {
             DeleteDownloadedFiles("newGrownUps");
-            EndLoadingGwownUps();
+            EndLoadingGrownUps();
             // LoadLocaly is looked up on the FileDownloader component's object, and both must sit
             // on that object.
             GetComponent<FileDownloader>().GetComponent<LoadLocaly>().BeginForGronwUps(xmlURLForGrownUps);
@@ -121,12 +120,12 @@ public class LoadFromInternet : MonoBehaviour
 
     /// <summary>
     /// Used twice. The first call takes an empty moreAppsButtonLink to fetch only the XML. The
-    /// second, from ParseXML, fetches the button image and every app image with needToSaveToFile
+    /// second, from ParseXML, fetches the button image and every app image with needToPlaceImages
     /// true. With that flag set, links must have at least as many entries as urls, because links[i]
     /// is read by the same index.
     /// </summary>
     private IEnumerator DownloadItems(string moreAppsButtonLink, List<string> urls,
-        List<string> links, FileDownloader.AfterDownloadDelegate theDelegate, bool needToSaveToFile)
+        List<string> links, FileDownloader.AfterDownloadDelegate theDelegate, bool needToPlaceImages)
     {
         var error = false;
         if (!moreAppsButtonLink.Equals(string.Empty))
@@ -193,7 +192,7 @@ public class LoadFromInternet : MonoBehaviour
                 SaveFile(Application.persistentDataPath + "/new/" + fileName, tmpWWW.bytes);
                 // The three imagePlacer lists grow together, so entry i of each describes the same
                 // app.
-                if (needToSaveToFile)
+                if (needToPlaceImages)
                 {
                     var tmpTex = tmpWWW.texture;
                     imagePlacer.imageList.Add(tmpTex);
@@ -239,9 +238,9 @@ public class LoadFromInternet : MonoBehaviour
         // "oldGrownUps" is only emptied after the new page has loaded. A failed download therefore
         // leaves the previous copy for LoadLocaly.
         DeleteOldFiles("oldGrownUps");
-        CopyFiles("newGrownUps", "oldGrownUps");
+        MoveFiles("newGrownUps", "oldGrownUps");
         NextLevelName.isDownloadedGrownUps = true;
-        EndLoadingGwownUps();
+        EndLoadingGrownUps();
     }
 
     private void ParseXML()
@@ -276,7 +275,7 @@ public class LoadFromInternet : MonoBehaviour
     private void AfterImageDownload()
     {
         DeleteOldFiles("old");
-        CopyFiles("new", "old");
+        MoveFiles("new", "old");
         NextLevelName.isDownloadedMoreApps = true;
         EndLoadingMoreApps();
         imagePlacer.howManyFunForAllApps = howManyFunForAllApps;
@@ -298,10 +297,10 @@ public class LoadFromInternet : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves rather than copies, so "new" is left empty. Any file already in the target folder
+    /// Leaves "new" empty. Any file already in the target folder
     /// makes MoveTo throw, which is why DeleteOldFiles runs first.
     /// </summary>
-    private void CopyFiles(string newFolderName, string oldFolderName)
+    private void MoveFiles(string newFolderName, string oldFolderName)
     {
         var directory = new DirectoryInfo(Application.persistentDataPath + "/" + newFolderName + "/");
         var files = directory.GetFiles();
@@ -331,7 +330,7 @@ public class LoadFromInternet : MonoBehaviour
         isLoadingNowGrownUps = true;
     }
 
-    private void EndLoadingGwownUps()
+    private void EndLoadingGrownUps()
     {
         isLoadingNowGrownUps = false;
     }
