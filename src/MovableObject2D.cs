@@ -37,9 +37,9 @@ public class MovableObject2D : MonoBehaviour {
 	protected float	oldY;										//old y value of a mouseDown click
 	
 	//variables to setup 2D rotation to MouseDowns
-	private float	usslessRotationVelocityX;					//useless estimated variable to get smooth rotation
-	private float	usslessRotationVelocityY;					//useless estimated variable to get smooth rotation
-	private float	usslessRotationVelocityZ;					//useless estimated variable to get smooth rotation
+	private float	rotationVelocityX;							//SmoothDampAngle's current velocity, kept between frames
+	private float	rotationVelocityY;							//SmoothDampAngle's current velocity, kept between frames
+	private float	rotationVelocityZ;							//SmoothDampAngle's current velocity, kept between frames
 	public float	rotationSmoothValue			= 0.2f;			//smooth time used to rotate on mouseDown
 	public float	timeToRotateBack;							//time needs to delay to rotate back if object is rotated&&needtorotateback is true
 	public float	minimumTimeToRotateBack 	= 0.2f;			//minimum time to rotate back to its default
@@ -193,9 +193,9 @@ public class MovableObject2D : MonoBehaviour {
 		if (needToRotateOnMouseDown && needToRotateSmoothlyOnMouseDown && rotateSmoothlyOnMouseDownNow) {
 			//Smoothly rotate on MouseDown if eachFrame
 			Vector3 newRotation = gameObject.transform.eulerAngles;
-			newRotation.x = Mathf.SmoothDampAngle(transform.eulerAngles.x, rotationOnMouseDown.x, ref usslessRotationVelocityX, rotationSmoothValue);
-			newRotation.y = Mathf.SmoothDampAngle(transform.eulerAngles.y, rotationOnMouseDown.y, ref usslessRotationVelocityY, rotationSmoothValue);
-			newRotation.z = Mathf.SmoothDampAngle(transform.eulerAngles.z, rotationOnMouseDown.z, ref usslessRotationVelocityZ, rotationSmoothValue);
+			newRotation.x = Mathf.SmoothDampAngle(transform.eulerAngles.x, rotationOnMouseDown.x, ref rotationVelocityX, rotationSmoothValue);
+			newRotation.y = Mathf.SmoothDampAngle(transform.eulerAngles.y, rotationOnMouseDown.y, ref rotationVelocityY, rotationSmoothValue);
+			newRotation.z = Mathf.SmoothDampAngle(transform.eulerAngles.z, rotationOnMouseDown.z, ref rotationVelocityZ, rotationSmoothValue);
 			gameObject.transform.eulerAngles = newRotation;
 			// eulerAngles reads back in 0 to 360, so this snap only fires when the read-back angle
 			// differs from the target by about a full turn, e.g. a target of -10 read back as 350.
@@ -228,9 +228,9 @@ public class MovableObject2D : MonoBehaviour {
 			if (timeToRotateBack < minimumTimeToRotateBack) {
 				timeToRotateBack = minimumTimeToRotateBack;
 			}
-			newRotation.x = Mathf.SmoothDampAngle(transform.eulerAngles.x, startRotation.eulerAngles.x, ref usslessRotationVelocityX, timeToRotateBack/3f);
-			newRotation.y = Mathf.SmoothDampAngle(transform.eulerAngles.y, startRotation.eulerAngles.y, ref usslessRotationVelocityY, timeToRotateBack/3f);
-			newRotation.z = Mathf.SmoothDampAngle(transform.eulerAngles.z, startRotation.eulerAngles.z, ref usslessRotationVelocityZ, timeToRotateBack/3f);
+			newRotation.x = Mathf.SmoothDampAngle(transform.eulerAngles.x, startRotation.eulerAngles.x, ref rotationVelocityX, timeToRotateBack/3f);
+			newRotation.y = Mathf.SmoothDampAngle(transform.eulerAngles.y, startRotation.eulerAngles.y, ref rotationVelocityY, timeToRotateBack/3f);
+			newRotation.z = Mathf.SmoothDampAngle(transform.eulerAngles.z, startRotation.eulerAngles.z, ref rotationVelocityZ, timeToRotateBack/3f);
 			gameObject.transform.eulerAngles = newRotation;
 			// The snap test measures against rotationOnMouseDown, not startRotation: with
 			// rotationOnMouseDown.z = 30 it passes for z below 5 or between 55 and 65.
@@ -574,7 +574,7 @@ public class MovableObject2D : MonoBehaviour {
 	// Acts only when the shared looping player holds this object's clip, leaving other objects'
 	// loops alone.
 	if (AudioPlayer.instance != null && brushingSound != null && needToPlayBrushingSound && AudioPlayer.instance.sfxLoopingPlayer.clip == brushingSound) {
-		StartCoroutine ("StopBrushingSoundAfter" , 0.1f);	
+		StartCoroutine ("StopBrushingSoundAfter" , delayTime);	
 		}
 	}
 	
